@@ -623,9 +623,9 @@ namespace MassFileMover
                 }
                 // Check if we are done
                 bool Done = false;
-                // Poll every 500 ms until no worker is still a running background thread; once a
-                // worker's MoveFiles returns, its state leaves Background, so the loop ends when
-                // the queue is drained and every thread has exited.
+                // Poll every 500 ms until no worker is alive; a worker waiting on a lock or on the
+                // form to log an error is still alive, so the loop ends when the queue is drained
+                // and every thread has exited.
                 do
                 {
                     // Sleep for a sec
@@ -636,7 +636,7 @@ namespace MassFileMover
                     foreach (Thread worker in workers)
                     {
                         // We arn't done...
-                        if (worker.ThreadState == ThreadState.Background)
+                        if (worker.IsAlive)
                         {
                             Done = false;
                             break;
