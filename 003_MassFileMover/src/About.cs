@@ -39,7 +39,7 @@ namespace MassFileMover
             // 
             this.lblVersion.Location = new System.Drawing.Point(12, 36);
             this.lblVersion.Name = "lblVersion";
-            this.lblVersion.Text = "Version " + Application.ProductVersion;
+            this.lblVersion.Text = "Version " + typeof(About).Assembly.GetName().Version;
             // 
             // btnOK
             // 

@@ -52,7 +52,7 @@ namespace ComponentFactory.Krypton.Toolkit
 
     public class PaletteOffice2007Black : IPalette
     {
-        public Color BackColor { get { return Color.FromArgb(83, 83, 83); } }
+        public Color BackColor { get { return Color.FromArgb(150, 150, 150); } }
     }
 
     public class PaletteProfessionalOffice2003 : IPalette
