@@ -61,6 +61,7 @@ namespace Tests
             var parser = new P();
             parser.FileNameRequirements.Add(new StringMatch("txt"));
             parser.ContentsRequirements.Add(new StringMatch("NEEDLE"));
+            parser.ContentsRequirements.Add(new StringMatch("!!"));
 
             var states = Run(parser, true, false);
 
@@ -77,10 +78,12 @@ namespace Tests
             Assert.Equal(new[] { "alpha" }, Names(parser));
             Assert.Equal(2, parser.Files);
 
-            // All files, no content text
+            // All files with a name text too, no content text: each file once
             var all = new P();
+            all.FileNameRequirements.Add(new StringMatch("txt"));
             Run(all, true, true);
             Assert.Equal(new[] { "alpha", "beta", "delta", "gamma" }, Names(all));
+            Assert.Equal(all.Files, all.FilesMatchName);
         }
 
         [Fact]

@@ -384,12 +384,13 @@ namespace FileSearcher.Parser
                 }
             }
 
-            // With AllFiles on, a file that also matches a name pattern is queued twice, so it is
-            // counted and parsed twice.
+            // With AllFiles on, every file that passes the filters above is queued once, and the
+            // name patterns are not checked.
             if (_AllFiles)
             {
                 FilesMatchName++;
                 _ToParse.Enqueue(File);
+                return;
             }
 
             // A file is queued once for the first pattern that matches. If the list is empty and
@@ -439,14 +440,16 @@ namespace FileSearcher.Parser
                         sr.Close();
                         fs.Close();
 
-                        // Each content pattern that is found adds the file again, so a file
-                        // matching two patterns shows up as two rows.
+                        // The file is added once, for the first content pattern that is found.
                         foreach (StringMatch s in _ContentsRequirements)
                         {
                             s.Search(contents);
 
                             if (s.Found)
+                            {
                                 AddFileToDataset(fi);
+                                break;
+                            }
                         }
 
                         contents = null;
