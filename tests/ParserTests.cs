@@ -139,6 +139,9 @@ namespace Tests
             Assert.Equal(3, states.Count);
             Assert.Equal(rows, parser.Dataset.Tables[0].Rows.Count);
             Assert.True(rows < 302);
+
+            // A parser with no handler attached stops quietly too
+            new P().KillParse();
         }
 
         [Fact]

@@ -72,14 +72,11 @@ namespace FileSearcher.Parser
 
             try
             {
-                FileStream fs = new FileStream(_FileInfo.FullName, FileMode.Open, FileAccess.Read);
+                string contents;
 
-                StreamReader sr = new StreamReader(fs);
-
-                string contents = sr.ReadToEnd();
-
-                sr.Close();
-                fs.Close();
+                using (FileStream fs = new FileStream(_FileInfo.FullName, FileMode.Open, FileAccess.Read))
+                using (StreamReader sr = new StreamReader(fs))
+                    contents = sr.ReadToEnd();
 
                 foreach (StringMatch s in Criteria)
                     if (s.Search(contents))

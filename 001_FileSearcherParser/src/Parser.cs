@@ -102,7 +102,7 @@ namespace FileSearcher.Parser
         }
 
         /// <summary>
-        /// Setting this always raises StateChange, even when the value is unchanged.
+        /// Setting this raises StateChange when a handler is attached, even when the value is unchanged.
         /// </summary>
         public ParserState State
         {
@@ -114,7 +114,8 @@ namespace FileSearcher.Parser
             {
                 _ParserState = value;
 
-                StateChange(_ParserState);
+                if (StateChange != null)
+                    StateChange(_ParserState);
             }
         }
 
@@ -259,10 +260,10 @@ namespace FileSearcher.Parser
             {
                 finished = true;
 
-                // A started background thread that is running or sleeping reports exactly
-                // Background, so any other state counts as finished.
+                // A worker that is running, or waiting on a lock, is still alive; only a worker
+                // that has ended counts as finished.
                 foreach (Thread t in _ParserThreads)
-                    if (t.ThreadState == ThreadState.Background)
+                    if (t.IsAlive)
                     {
                         finished = false;
                         break;
@@ -421,9 +422,8 @@ namespace FileSearcher.Parser
                     fi = _ToParse.Dequeue();
                 }
                 
-                // This increment is not atomic across the four workers, so the count can come out
-                // lower than the true number of files parsed.
-                FilesParsed++;
+                // The four workers count together, so the increment is atomic.
+                Interlocked.Increment(ref _FilesParsed);
 
                 if (_ContentsRequirements.Count == 0)
                     AddFileToDataset(fi);
@@ -431,21 +431,17 @@ namespace FileSearcher.Parser
                 {
                     try
                     {
-                        FileStream fs = new FileStream(fi.FullName, FileMode.Open, FileAccess.Read);
+                        string contents;
 
-                        StreamReader sr = new StreamReader(fs);
+                        using (FileStream fs = new FileStream(fi.FullName, FileMode.Open, FileAccess.Read))
+                        using (StreamReader sr = new StreamReader(fs))
+                            contents = sr.ReadToEnd();
 
-                        string contents = sr.ReadToEnd();
-
-                        sr.Close();
-                        fs.Close();
-
-                        // The file is added once, for the first content pattern that is found.
+                        // The file is added once, for the first content pattern that is found. The
+                        // workers share the patterns, so each reads its own Search result, not Found.
                         foreach (StringMatch s in _ContentsRequirements)
                         {
-                            s.Search(contents);
-
-                            if (s.Found)
+                            if (s.Search(contents))
                             {
                                 AddFileToDataset(fi);
                                 break;

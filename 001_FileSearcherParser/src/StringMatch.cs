@@ -36,9 +36,8 @@ namespace FileSearcher.Parser
 
         public bool Search(string Text)
         {
-            _Found = Text.IndexOf(_Text, StringComparison.OrdinalIgnoreCase) >= 0;
-
-            return _Found;
+            // Returns the value it stores, so threads that share this pattern each get their own.
+            return _Found = Text.IndexOf(_Text, StringComparison.OrdinalIgnoreCase) >= 0;
         }
     }
 }
