@@ -69,9 +69,9 @@ namespace Tests
             }
         }
 
-        private void StartCopy(int threads, bool erase = false, bool directoriesOnly = false)
+        private void StartCopy(int threads, bool erase = false, bool directoriesOnly = false, string sourceEnd = "")
         {
-            Get<TextBox>("txtSourceDir").Text = _Source;
+            Get<TextBox>("txtSourceDir").Text = _Source + sourceEnd;
             Get<TextBox>("txtDestDir").Text = _Dest;
             Get<NumericUpDown>("numericUpDown1").Value = threads;
             Get<CheckBox>("chkErase").Checked = erase;
@@ -79,9 +79,9 @@ namespace Tests
             Get<Button>("btnCopy").PerformClick();
         }
 
-        private string[] Copy(int threads, bool erase = false, bool directoriesOnly = false)
+        private string[] Copy(int threads, bool erase = false, bool directoriesOnly = false, string sourceEnd = "")
         {
-            StartCopy(threads, erase, directoriesOnly);
+            StartCopy(threads, erase, directoriesOnly, sourceEnd);
             Pump(() => Log[0] == "Stopping");
             Assert.Equal("Copy", Get<Button>("btnCopy").Text);
             Assert.True(Get<TextBox>("txtSourceDir").Enabled);
@@ -93,14 +93,28 @@ namespace Tests
             return Directory.GetFiles(_Dest, "*", SearchOption.AllDirectories).Select(f => f.Substring(_Dest.Length + 1)).OrderBy(f => f).ToArray();
         }
 
-        [Fact]
-        public void CopyCopiesTheTreeAndLogsNewestFirst()
+        [Theory]
+        [InlineData("")]
+        [InlineData("/")]
+        public void CopyCopiesTheTreeAndLogsNewestFirst(string sourceEnd)
         {
-            string[] log = Copy(3);
+            string[] log = Copy(3, sourceEnd: sourceEnd);
 
             Assert.Equal(new[] { "Stopping", "Moving files", "Loading file list", "Deleting destination directory", "Starting" }, log);
             Assert.Equal(new[] { "a/b/three.txt", "a/one.txt", "a/two.bin", "top.txt" }, DestFiles());
             Assert.Equal("contents of a/b/three.txt", File.ReadAllText(Path.Combine(_Dest, "a/b/three.txt")));
+        }
+
+        [Fact]
+        public void AFolderThatCannotBeMadeIsLoggedAndTheRestCopied()
+        {
+            File.WriteAllText(Path.Combine(_Dest, "a"), "a file in the way");
+
+            string[] log = Copy(1);
+
+            Assert.Contains("Error Creating Directory: " + Path.Combine(_Dest, "a"), log);
+            Assert.Contains("Error Copying File: " + Path.Combine(_Source, "a", "one.txt"), log);
+            Assert.Equal(new[] { "a", "top.txt" }, DestFiles());
         }
 
         [Fact]

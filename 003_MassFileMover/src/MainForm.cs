@@ -534,9 +534,10 @@ namespace MassFileMover
             // If already copying, stop
             if (Copying)
             {
-                // Clearing the queue under stop makes each worker find no more files and return
-                // after its current copy.
-                myFiles.Clear();
+                // Clearing the queue under stop, with the lock the workers take, makes each worker
+                // find no more files and return after its current copy.
+                lock (myFiles)
+                    myFiles.Clear();
                 Copying = false;
                 btnCopy.Text = "Copy";
                 txtDestDir.Enabled = true;
@@ -582,11 +583,11 @@ namespace MassFileMover
         private void Parse()
         {
             // Is the source directory existing?
-            if (!Directory.Exists(txtSourceDir.Text))
+            if (!Directory.Exists(from))
             {
                 Invoke(m, "Error: Source directory does not exist!");
             }
-            else if (!Directory.Exists(txtDestDir.Text))
+            else if (!Directory.Exists(to))
             {
                 Invoke(m, "Error: Destination directory does not exist!");
             }
@@ -596,7 +597,7 @@ namespace MassFileMover
                 Invoke(m, "Deleting destination directory");
                 try
                 {
-                    DirectoryInfo destDir = new DirectoryInfo(txtDestDir.Text);
+                    DirectoryInfo destDir = new DirectoryInfo(to);
                     // Deleting the target removes the folder itself, not only its contents; the
                     // workers recreate the folders they need through CreateDirectory.
                     if (erase)
@@ -606,7 +607,10 @@ namespace MassFileMover
 
                 // Find all files
                 Invoke(m, "Loading file list");
-                DirectoryInfo fromDir = new DirectoryInfo(txtSourceDir.Text);
+                DirectoryInfo fromDir = new DirectoryInfo(from);
+                // Each file goes to its path below the source folder, so the source is taken as
+                // the listed folder's full name without a trailing separator.
+                from = fromDir.FullName.TrimEnd(Path.DirectorySeparatorChar);
                 LoadFilesFromDir(fromDir);
                 m = new MethodCallback(AddTrace);
                 // Move every file
@@ -711,8 +715,8 @@ namespace MassFileMover
                 // If there arn't any files, we are done
                 if (!Any)
                     return;
-                // Work out where the file goes
-                string NewPath = info.FullName.Replace(from, to);
+                // Work out where the file goes: its path below the source, put below the destination
+                string NewPath = to + info.FullName.Substring(from.Length);
                 string NewDir = Path.GetDirectoryName(NewPath);
                 // Create each destination directory only once
                 lock (Directories)
@@ -720,7 +724,16 @@ namespace MassFileMover
                     if (!Directories.Contains(NewDir))
                     {
                         Directories.Add(NewDir);
-                        Directory.CreateDirectory(NewDir);
+                        try
+                        {
+                            Directory.CreateDirectory(NewDir);
+                        }
+                        catch (Exception)
+                        {
+                            // Logged like a copy error; the files that belong in it then fail to copy.
+                            if (m != null && Copying && Thread.CurrentThread.ThreadState == ThreadState.Background)
+                                Invoke(m, "Error Creating Directory: " + NewDir);
+                        }
                     }
                 }
                 // Copy the file unless we only create directories
@@ -730,7 +743,7 @@ namespace MassFileMover
                     {
                         // Overwrite is false, so a file already in the target makes CopyTo throw
                         // and is logged as an error rather than replaced.
-                        info.CopyTo(info.FullName.Replace(from, to), false);
+                        info.CopyTo(NewPath, false);
                     }
                     catch (Exception)
                     {
