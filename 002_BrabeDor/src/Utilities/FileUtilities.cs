@@ -9,7 +9,7 @@ namespace BrabeDor.Utilities
             try
             {
                 FileStream fileStream;
-                fileStream = new FileStream(FileName, FileMode.Open);
+                fileStream = new FileStream(FileName, FileMode.Open, FileAccess.Read);
                 StreamReader streamReader = new StreamReader(fileStream);
                 string Text = streamReader.ReadToEnd();
                 streamReader.Close();

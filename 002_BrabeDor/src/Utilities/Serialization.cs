@@ -33,7 +33,7 @@ namespace BrabeDor.Utilities
                 MemoryStream MemoryStream = new MemoryStream();
                 XmlSerializer XmlSerializer = new XmlSerializer(ObjectToSerialize.GetType());
 
-                XmlTextWriter XmlWriter = new XmlTextWriter(MemoryStream, Encoding.UTF8);
+                XmlTextWriter XmlWriter = new XmlTextWriter(MemoryStream, new UTF8Encoding(false));
                 XmlSerializer.Serialize(XmlWriter, ObjectToSerialize);
                 MemoryStream = (MemoryStream)XmlWriter.BaseStream;
                 returnValue = UTF8ByteArrayToString(MemoryStream.ToArray());
