@@ -818,26 +818,26 @@ namespace MassFileMover
         {
             // Clear every theme check first so only the item matching the current palette ends up
             // checked.
-            menuOffice2007Blue.Checked = menuOffice2007Blue.Checked = false;
-            menuOffice2007Silver.Checked = menuOffice2007Silver.Checked = false;
-            menuOffice2007Black.Checked = menuOffice2007Black.Checked = false;
-            menuOffice2007Office.Checked = menuOffice2007Office.Checked = false;
-            menuOffice2007System.Checked = menuOffice2007System.Checked = false;
-            menuOffice2007Sparkle.Checked = menuOffice2007Sparkle.Checked = false;
+            menuOffice2007Blue.Checked = false;
+            menuOffice2007Silver.Checked = false;
+            menuOffice2007Black.Checked = false;
+            menuOffice2007Office.Checked = false;
+            menuOffice2007System.Checked = false;
+            menuOffice2007Sparkle.Checked = false;
 
             // Check current color scheme.  i know lazy to do this, but i dont know any better
             if (ComponentFactory.Krypton.Toolkit.KryptonManager.CurrentGlobalPalette.ToString() == ComponentFactory.Krypton.Toolkit.KryptonManager.PaletteOffice2007Blue.ToString())
-                menuOffice2007Blue.Checked = menuOffice2007Blue.Checked = true;
+                menuOffice2007Blue.Checked = true;
             else if (ComponentFactory.Krypton.Toolkit.KryptonManager.CurrentGlobalPalette.ToString() == ComponentFactory.Krypton.Toolkit.KryptonManager.PaletteOffice2007Silver.ToString())
-                menuOffice2007Silver.Checked = menuOffice2007Silver.Checked = true;
+                menuOffice2007Silver.Checked = true;
             else if (ComponentFactory.Krypton.Toolkit.KryptonManager.CurrentGlobalPalette.ToString() == ComponentFactory.Krypton.Toolkit.KryptonManager.PaletteOffice2007Black.ToString())
-                menuOffice2007Black.Checked = menuOffice2007Black.Checked = true;
+                menuOffice2007Black.Checked = true;
             else if (ComponentFactory.Krypton.Toolkit.KryptonManager.CurrentGlobalPalette.ToString() == ComponentFactory.Krypton.Toolkit.KryptonManager.PaletteProfessionalOffice2003.ToString())
-                menuOffice2007Office.Checked = menuOffice2007Office.Checked = true;
+                menuOffice2007Office.Checked = true;
             else if (ComponentFactory.Krypton.Toolkit.KryptonManager.CurrentGlobalPalette.ToString() == ComponentFactory.Krypton.Toolkit.KryptonManager.PaletteProfessionalSystem.ToString())
-                menuOffice2007System.Checked = menuOffice2007System.Checked = true;
+                menuOffice2007System.Checked = true;
             else if (ComponentFactory.Krypton.Toolkit.KryptonManager.CurrentGlobalPalette.ToString() == ComponentFactory.Krypton.Toolkit.KryptonManager.PaletteSparkleBlue.ToString())
-                menuOffice2007Sparkle.Checked = menuOffice2007Sparkle.Checked = true;
+                menuOffice2007Sparkle.Checked = true;
         }
 
         /// <summary>
@@ -849,62 +849,62 @@ namespace MassFileMover
             if (sender == menuOffice2007Blue)
             {
                 kryptonManager1.GlobalPaletteMode = ComponentFactory.Krypton.Toolkit.PaletteModeManager.Office2007Blue;
-                menuOffice2007Blue.Checked = menuOffice2007Blue.Checked = true;
-                menuOffice2007Silver.Checked = menuOffice2007Silver.Checked = false;
-                menuOffice2007Black.Checked = menuOffice2007Black.Checked = false;
-                menuOffice2007Office.Checked = menuOffice2007Office.Checked = false;
-                menuOffice2007System.Checked = menuOffice2007System.Checked = false;
-                menuOffice2007Sparkle.Checked = menuOffice2007Sparkle.Checked = false;
+                menuOffice2007Blue.Checked = true;
+                menuOffice2007Silver.Checked = false;
+                menuOffice2007Black.Checked = false;
+                menuOffice2007Office.Checked = false;
+                menuOffice2007System.Checked = false;
+                menuOffice2007Sparkle.Checked = false;
             }
             else if (sender == menuOffice2007Silver)
             {
                 kryptonManager1.GlobalPaletteMode = ComponentFactory.Krypton.Toolkit.PaletteModeManager.Office2007Silver;
-                menuOffice2007Silver.Checked = menuOffice2007Silver.Checked = true;
-                menuOffice2007Blue.Checked = menuOffice2007Blue.Checked = false;
-                menuOffice2007Black.Checked = menuOffice2007Black.Checked = false;
-                menuOffice2007Office.Checked = menuOffice2007Office.Checked = false;
-                menuOffice2007System.Checked = menuOffice2007System.Checked = false;
-                menuOffice2007Sparkle.Checked = menuOffice2007Sparkle.Checked = false;
+                menuOffice2007Silver.Checked = true;
+                menuOffice2007Blue.Checked = false;
+                menuOffice2007Black.Checked = false;
+                menuOffice2007Office.Checked = false;
+                menuOffice2007System.Checked = false;
+                menuOffice2007Sparkle.Checked = false;
             }
             else if (sender == menuOffice2007Black)
             {
                 kryptonManager1.GlobalPaletteMode = ComponentFactory.Krypton.Toolkit.PaletteModeManager.Office2007Black;
-                menuOffice2007Black.Checked = menuOffice2007Black.Checked = true;
-                menuOffice2007Blue.Checked = menuOffice2007Blue.Checked = false;
-                menuOffice2007Silver.Checked = menuOffice2007Silver.Checked = false;
-                menuOffice2007Office.Checked = menuOffice2007Office.Checked = false;
-                menuOffice2007System.Checked = menuOffice2007System.Checked = false;
-                menuOffice2007Sparkle.Checked = menuOffice2007Sparkle.Checked = false;
+                menuOffice2007Black.Checked = true;
+                menuOffice2007Blue.Checked = false;
+                menuOffice2007Silver.Checked = false;
+                menuOffice2007Office.Checked = false;
+                menuOffice2007System.Checked = false;
+                menuOffice2007Sparkle.Checked = false;
             }
             else if (sender == menuOffice2007Office)
             {
                 kryptonManager1.GlobalPaletteMode = ComponentFactory.Krypton.Toolkit.PaletteModeManager.ProfessionalOffice2003;
-                menuOffice2007Blue.Checked = menuOffice2007Blue.Checked = false;
-                menuOffice2007Silver.Checked = menuOffice2007Silver.Checked = false;
-                menuOffice2007Black.Checked = menuOffice2007Black.Checked = false;
-                menuOffice2007Office.Checked = menuOffice2007Office.Checked = true;
-                menuOffice2007System.Checked = menuOffice2007System.Checked = false;
-                menuOffice2007Sparkle.Checked = menuOffice2007Sparkle.Checked = false;
+                menuOffice2007Blue.Checked = false;
+                menuOffice2007Silver.Checked = false;
+                menuOffice2007Black.Checked = false;
+                menuOffice2007Office.Checked = true;
+                menuOffice2007System.Checked = false;
+                menuOffice2007Sparkle.Checked = false;
             }
             else if (sender == menuOffice2007System)
             {
                 kryptonManager1.GlobalPaletteMode = ComponentFactory.Krypton.Toolkit.PaletteModeManager.ProfessionalSystem;
-                menuOffice2007System.Checked = menuOffice2007System.Checked = true;
-                menuOffice2007Blue.Checked = menuOffice2007Blue.Checked = false;
-                menuOffice2007Silver.Checked = menuOffice2007Silver.Checked = false;
-                menuOffice2007Black.Checked = menuOffice2007Black.Checked = false;
-                menuOffice2007Office.Checked = menuOffice2007Office.Checked = false;
-                menuOffice2007Sparkle.Checked = menuOffice2007Sparkle.Checked = false;
+                menuOffice2007System.Checked = true;
+                menuOffice2007Blue.Checked = false;
+                menuOffice2007Silver.Checked = false;
+                menuOffice2007Black.Checked = false;
+                menuOffice2007Office.Checked = false;
+                menuOffice2007Sparkle.Checked = false;
             }
             else if (sender == menuOffice2007Sparkle)
             {
                 kryptonManager1.GlobalPaletteMode = ComponentFactory.Krypton.Toolkit.PaletteModeManager.SparkleBlue;
-                menuOffice2007Sparkle.Checked = menuOffice2007Sparkle.Checked = true;
-                menuOffice2007Blue.Checked = menuOffice2007Blue.Checked = false;
-                menuOffice2007Silver.Checked = menuOffice2007Silver.Checked = false;
-                menuOffice2007Black.Checked = menuOffice2007Black.Checked = false;
-                menuOffice2007Office.Checked = menuOffice2007Office.Checked = false;
-                menuOffice2007System.Checked = menuOffice2007System.Checked = false;
+                menuOffice2007Sparkle.Checked = true;
+                menuOffice2007Blue.Checked = false;
+                menuOffice2007Silver.Checked = false;
+                menuOffice2007Black.Checked = false;
+                menuOffice2007Office.Checked = false;
+                menuOffice2007System.Checked = false;
             }
 
         }
