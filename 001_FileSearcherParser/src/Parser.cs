@@ -64,10 +64,7 @@ namespace FileSearcher.Parser
 
         private Thread _QueryThread;
 
-        /// <summary>
-        /// new ParserState() is the enum's zero value, which is Idle.
-        /// </summary>
-        private ParserState _ParserState = new ParserState();
+        private ParserState _ParserState = ParserState.Idle;
 
         private List<Thread> _ParserThreads;
 
@@ -288,7 +285,7 @@ namespace FileSearcher.Parser
                         row[1] = fi.Directory.FullName;
                         // Integer division floors to whole kilobytes, so a 1500-byte file shows as
                         // "01 kb" under the "0,0" pattern, and a 0-byte file as "00 kb".
-                        row[2] = String.Format("{0:0,0}" + " " + "kb", fi.Length / (1024));
+                        row[2] = String.Format("{0:0,0} kb", fi.Length / 1024);
                         row[3] = fi.CreationTime;
                         row[4] = fi.LastAccessTime;
                         row[5] = fi.Extension;

@@ -652,7 +652,7 @@ namespace MassFileMover
             MethodCallbackButton buttonCallback = new MethodCallbackButton(btnCopy_Click);
             // Reuses the Copy click handler through Invoke so the form is reset on the UI thread.
             // Copying is still true here, so the handler takes its stop branch, re-enables the
-            // controls and calls KillParse on this very thread.
+            // controls and calls KillParse, which aborts this very thread.
             Invoke(buttonCallback, new object[] { null, null });
         }
 
