@@ -8,8 +8,7 @@ namespace BrabeDor.Utilities
         {
             try
             {
-                FileStream fileStream;
-                fileStream = new FileStream(FileName, FileMode.Open, FileAccess.Read);
+                FileStream fileStream = new FileStream(FileName, FileMode.Open, FileAccess.Read);
                 StreamReader streamReader = new StreamReader(fileStream);
                 string Text = streamReader.ReadToEnd();
                 streamReader.Close();

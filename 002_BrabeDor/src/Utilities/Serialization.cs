@@ -11,15 +11,13 @@ namespace BrabeDor.Utilities
         private static string UTF8ByteArrayToString(Byte[] characters)
         {
             UTF8Encoding encoding = new UTF8Encoding();
-            string constructedString = encoding.GetString(characters);
-            return (constructedString);
+            return encoding.GetString(characters);
         }
 
         private static Byte[] StringToUTF8ByteArray(string pXmlString)
         {
             UTF8Encoding encoding = new UTF8Encoding();
-            Byte[] byteArray = encoding.GetBytes(pXmlString);
-            return byteArray;
+            return encoding.GetBytes(pXmlString);
         }
 
         /// <summary>
@@ -29,15 +27,12 @@ namespace BrabeDor.Utilities
         {
             try
             {
-                string returnValue;
                 MemoryStream MemoryStream = new MemoryStream();
                 XmlSerializer XmlSerializer = new XmlSerializer(ObjectToSerialize.GetType());
 
                 XmlTextWriter XmlWriter = new XmlTextWriter(MemoryStream, new UTF8Encoding(false));
                 XmlSerializer.Serialize(XmlWriter, ObjectToSerialize);
-                MemoryStream = (MemoryStream)XmlWriter.BaseStream;
-                returnValue = UTF8ByteArrayToString(MemoryStream.ToArray());
-                return returnValue;
+                return UTF8ByteArrayToString(MemoryStream.ToArray());
             }
             catch
             {
